@@ -1,0 +1,4 @@
+namespace DeepL.Persistence;
+public interface IHasGetEntity<out T> {
+    T Entity { get; }
+}

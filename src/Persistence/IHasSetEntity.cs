@@ -1,0 +1,4 @@
+namespace DeepL.Persistence;
+public interface IHasSetEntity<in T> {
+    T Entity { set; }
+}

@@ -1,0 +1,4 @@
+namespace DeepL.Persistence;
+public interface ILoadEntity<out T> : IHasGetEntity<T> {
+    void Load();
+}

@@ -1,0 +1,4 @@
+namespace DeepL.Persistence;
+public interface ISaveEntity<in T> : IHasSetEntity<T> {
+    void Save();
+}
