@@ -1,0 +1,3 @@
+namespace DeepL.Persistence;
+public interface IRepository<T> : IChangeEntity<T>, ILoadEntity<T> {
+}

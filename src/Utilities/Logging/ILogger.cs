@@ -1,0 +1,5 @@
+namespace DeepL.Utilities.Logging;
+public interface ILogger {
+    void Warning(string messageTemplate, params object[] propertyValues);
+    void Error(string messageTemplate, params object[] propertyValues);
+}
