@@ -7,7 +7,7 @@ namespace DeepL.Persistence.Tests;
 public class RepositoryBaseTests : IDisposable {
     public class Settings {
         public string Language { get; set; } = "en";
-        public int Count { get; set; }
+        public int Version { get; set; }
     }
 
     private class FileStreamProvider(string path) : IStreamProvider {
@@ -15,18 +15,12 @@ public class RepositoryBaseTests : IDisposable {
             new FileStream(path, mode == StreamMode.Write ? FileMode.Create : FileMode.OpenOrCreate);
     }
 
-    private class ThrowingStreamProvider : IStreamProvider {
-        public Stream GetStream(StreamMode mode) => throw new IOException("locked");
-    }
-
-    private class SettingsRepository(IStreamProvider provider, RecordingLogger logger, int migrateTo = 0)
-        : RepositoryBase<Settings>(provider, new JsonPersistenceSerializer(), logger) {
-        public override Settings Entity { get; set; } = new() { Count = -1 };
+    private class SettingsRepository(string path, RecordingLogger logger)
+        : RepositoryBase<Settings>(new FileStreamProvider(path), new JsonPersistenceSerializer(), logger) {
+        public override Settings Entity { get; set; } = new();
 
         protected override Settings MigrationStep(Settings loadedEntity) {
-            if (migrateTo != 0) {
-                loadedEntity.Count = migrateTo;
-            }
+            loadedEntity.Version = 2;
             return loadedEntity;
         }
     }
@@ -37,32 +31,25 @@ public class RepositoryBaseTests : IDisposable {
     public void Dispose() => File.Delete(path);
 
     [Fact]
-    public void EmptyStoreLoadsDefaultsAndSavedValuesLoadAgain() {
-        var repository = new SettingsRepository(new FileStreamProvider(path), logger);
+    public void EmptyStoreLoadsMigratedDefaultsAndSavedValuesLoadAgain() {
+        var repository = new SettingsRepository(path, logger);
         repository.Load();
-        Assert.Equal(("en", 0), (repository.Entity.Language, repository.Entity.Count));
+        Assert.Equal(("en", 2), (repository.Entity.Language, repository.Entity.Version));
 
-        repository.Entity = new Settings { Language = "ja", Count = 7 };
+        repository.Entity = new Settings { Language = "ja" };
         repository.Save();
-        var reloaded = new SettingsRepository(new FileStreamProvider(path), logger);
+        var reloaded = new SettingsRepository(path, logger);
         reloaded.Load();
 
-        Assert.Equal(("ja", 7), (reloaded.Entity.Language, reloaded.Entity.Count));
+        Assert.Equal(("ja", 2), (reloaded.Entity.Language, reloaded.Entity.Version));
         Assert.Empty(logger.Levels);
-    }
-
-    [Fact]
-    public void MigrationStepChangesLoadedEntity() {
-        var repository = new SettingsRepository(new FileStreamProvider(path), logger, migrateTo: 2);
-        repository.Load();
-        Assert.Equal(2, repository.Entity.Count);
     }
 
     [Fact]
     public void FailuresAreLoggedNotThrown() {
         File.WriteAllText(path, "{ broken");
-        new SettingsRepository(new FileStreamProvider(path), logger).Load();
-        new SettingsRepository(new ThrowingStreamProvider(), logger).Load();
+        new SettingsRepository(path, logger).Load();
+        new SettingsRepository(Path.Combine(path, "missing", "settings.json"), logger).Load();
 
         Assert.Equal(new[] { "Error", "Warning" }, logger.Levels);
     }
