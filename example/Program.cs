@@ -19,14 +19,14 @@ var logger = new ConsoleLogger();
 if (args[1] == "settings") {
     var settings = new SettingsRepository(Path.Combine(args[0], "settings.json"), logger);
     settings.Load();
-    Console.WriteLine($"language: {settings.Entity.TargetLanguage}, version: {settings.Entity.Version}");
+    PrintSettings(settings.Entity);
     if (args.Length > 2) {
         settings.Entity = new Settings {
             TargetLanguage = args[2],
             Version = args.Length > 3 ? Version.Parse(args[3]) : settings.Entity.Version
         };
         settings.Save();
-        Console.WriteLine($"language: {settings.Entity.TargetLanguage}, version: {settings.Entity.Version}");
+        PrintSettings(settings.Entity);
     }
     return 0;
 }
@@ -43,6 +43,9 @@ foreach (var translation in translations.SelectAll()) {
     Console.WriteLine($"{translation.Id}\t{translation.Source}\t{translation.Translated}");
 }
 return 0;
+
+static void PrintSettings(Settings settings) =>
+    Console.WriteLine($"language: {settings.TargetLanguage}, version: {settings.Version}");
 
 class ConsoleLogger : ILogger {
     public void Warning(string messageTemplate, params object[] propertyValues) => Write("warning", messageTemplate, propertyValues);
