@@ -18,8 +18,8 @@ public sealed class JsonPersistenceSerializer : ISerializer {
     }
 
     public void Serialize<T>(T entity, Stream stream) {
-        using (var sr = new StreamWriter(stream))
-        using (var jsonTextWriter = new JsonTextWriter(sr)) {
+        using (var sw = new StreamWriter(stream))
+        using (var jsonTextWriter = new JsonTextWriter(sw)) {
             var serializer = new JsonSerializer();
             serializer.Converters.Add(new VersionConverter());
             serializer.Serialize(jsonTextWriter, entity);
